@@ -1,0 +1,9 @@
+using Microsoft.Practices.Composite.Presentation.Events;
+
+namespace Melderex.Client.Events
+{
+	/// <summary>
+	/// The payload is a single string.
+	/// </summary>
+	public class ViewActivatedEvent : CompositePresentationEvent<string> { }
+}

@@ -1,0 +1,11 @@
+using Microsoft.Practices.Unity;
+
+namespace Melderex.Client.ViewModel
+{
+    public abstract class PageViewModel : ViewModelBase
+    {
+        protected PageViewModel(IUnityContainer unityContainer) : base(unityContainer)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.DomainServices.Server;
+using System.ServiceModel.DomainServices.Server.ApplicationServices;
+using System.ServiceModel.DomainServices.Hosting;
+
+namespace Melderex.Ria
+{
+    public abstract class BaseDomainService : DomainService 
+    {
+        protected BaseDomainService()
+            : base()
+        {
+            
+        }
+    }  
+}

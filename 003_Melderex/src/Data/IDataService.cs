@@ -1,0 +1,9 @@
+namespace Melderex.Data
+{
+	/// <summary>
+	/// A data service over one entity type; IDataDomainService exposes one.
+	/// </summary>
+	public interface IDataService<TEntity>
+	{
+	}
+}

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Melderex.Ria;
 
-namespace Melderex.Client
+namespace Melderex.Client.Security
 {
     public static class Security
     {

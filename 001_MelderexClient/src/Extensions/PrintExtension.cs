@@ -43,7 +43,7 @@ namespace Melderex.Client.Extensions
 		{
 			// Snapshots the collection so later changes to the panel's children do not shift the
 			// page order.
-			Print(elements.ToList(), document, horizontalAlignment, verticalAlignment, pageMargin, printLandscape, shrinkToFit, onPrintBegin, onPrintEnd);
+			Print(elements.Cast<UIElement>().ToList(), document, horizontalAlignment, verticalAlignment, pageMargin, printLandscape, shrinkToFit, onPrintBegin, onPrintEnd);
 		}
 		/// <summary>
 		/// Elements must be rendered FrameworkElements with a parent; the check happens per page,

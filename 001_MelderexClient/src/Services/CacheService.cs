@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Melderex.Client.Enums;
+using static Melderex.Client.Enums;
 
 namespace Melderex.Client.Services
 {

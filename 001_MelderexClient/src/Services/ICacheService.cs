@@ -1,4 +1,4 @@
-using Melderex.Client.Enums;
+using static Melderex.Client.Enums;
 
 namespace Melderex.Client.Services
 {
@@ -6,6 +6,14 @@ namespace Melderex.Client.Services
 	/// The key is null for Cleared notifications.
 	/// </summary>
 	public delegate void CacheChangedEventHandler(object sender, CacheChangedArgs eventArgs);
+
+	public enum CacheChange
+	{
+		Add,
+		Update,
+		Delete,
+		Cleared
+	}
 
 	/// <summary>
 	/// Class for all objects that need to be near to long-lived in memory (cached).

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Controls;
-using Melderex.Client.Enums;
+using static Melderex.Client.Enums;
 using Microsoft.Practices.Composite;
 using Melderex.Client.ViewModel;
 

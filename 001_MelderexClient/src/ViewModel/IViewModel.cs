@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.ServiceModel.DomainServices.Client;
 using Melderex.Client.Services;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace Melderex.Client.ViewModel
 {

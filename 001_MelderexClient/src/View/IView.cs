@@ -1,0 +1,7 @@
+namespace Melderex.Client.View
+{
+	public interface IView
+	{
+		bool IsActive { get; }
+	}
+}

@@ -52,6 +52,11 @@ namespace Melderex.Tests
 
 		public CoreTests()
 		{
+			ResetPermissions();
+		}
+
+		internal static void ResetPermissions()
+		{
 			Security.Security.Permissions.Clear();
 			Security.Security.AdministratorRole = null;
 		}

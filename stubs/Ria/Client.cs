@@ -50,14 +50,18 @@ namespace System.ServiceModel.DomainServices.Client
 			where TOperation : InvokeOperation
 		{
 			if (callback != null) operation.Completed += (s, e) => callback(operation);
+			object value = null;
+			Exception error = null;
 			try
 			{
-				operation.Complete(_domainClient.Invoke(operationName, parameters), null);
+				value = _domainClient.Invoke(operationName, parameters);
 			}
 			catch (Exception e)
 			{
-				operation.Complete(null, e);
+				error = e;
 			}
+			// Completed once, outside the try: a handler's own exception is not taken for the call's.
+			operation.Complete(value, error);
 			return operation;
 		}
 	}

@@ -149,9 +149,11 @@ namespace Melderex.Tests
 			cache.Add("page", 1, false);
 			cache["page"] = null;
 			cache.Add("filter", "open", false);
+			cache.SetPersistence("draft", true);
 			cache.Clear();
 			Assert.Equal("bob", cache["user"]);
 			Assert.Null(cache["filter"]);
+			Assert.Null(cache["draft"]);
 
 			cache["user"] = "carl";
 			cache.Clear();

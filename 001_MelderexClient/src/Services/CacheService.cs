@@ -18,8 +18,8 @@ namespace Melderex.Client.Services
 		/// </summary>
 		private Dictionary<string, object> _cache = new Dictionary<string, object>();
 		/// <summary>
-		/// Keys kept across Clear; Add, Remove and SetPersistence keep this list in step with the
-		/// cache.
+		/// Keys kept across Clear; SetPersistence may name a key before it is added, and Remove
+		/// drops a removed key from this list.
 		/// </summary>
 		private readonly List<string> _persistentKeys = new List<string>();
 
@@ -80,8 +80,8 @@ namespace Melderex.Client.Services
 		
 		public void Clear()
 		{
-			// keep persistent keys
-			_cache = _persistentKeys.ToDictionary(key => key, key => _cache[key]);
+			// keep persistent keys; one made persistent but never added has nothing to keep
+			_cache = _persistentKeys.Where(_cache.ContainsKey).ToDictionary(key => key, key => _cache[key]);
 			if(CacheChanged != null)
 			{
 				// A Cleared change carries a null key.

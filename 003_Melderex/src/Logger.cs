@@ -202,12 +202,16 @@ namespace Melderex
 		private static void LogException(string message, string className, string errorType, string innerException, string stackTrace, EventLevel eventLevel)
 		{
 			// These thread-context properties are read by the log4net layout for this one event
-			// and cleared again at the end of LogMessage.
+			// and removed again once it is logged or dropped.
 			ThreadContext.Properties["errorType"] = errorType;
 			ThreadContext.Properties["innerException"] = innerException;
 			ThreadContext.Properties["stackTrace"] = stackTrace;
 
 			LogMessage(className, message, eventLevel);
+
+			ThreadContext.Properties.Remove("errorType");
+			ThreadContext.Properties.Remove("innerException");
+			ThreadContext.Properties.Remove("stackTrace");
 		}
 
 		/// <summary>
@@ -218,9 +222,7 @@ namespace Melderex
 		/// <param name="eventLevel">Is this a warning, application fatal error, etc</param>
 		private static void LogMessage(string className, string message, EventLevel eventLevel)
 		{
-			// Empty messages and unknown callers are dropped silently, and ThreadContext is then
-			// not cleared, so properties set by LogException stay on the thread for its next log
-			// call.
+			// Empty messages and unknown callers are dropped silently.
 			if (string.IsNullOrEmpty(message) || string.IsNullOrEmpty(className)) return;
 
 			var log = GetLogger(className);
@@ -245,10 +247,6 @@ namespace Melderex
 					if (log.IsFatalEnabled) log.Fatal(XmlSafe(message));
 					break;
 			}
-
-			// Clears every ThreadContext property on this thread, including any the application
-			// set itself, not just the three set by LogException.
-			ThreadContext.Properties.Clear();
 		}
 
 		private static string XmlSafe(string message)

@@ -10,7 +10,7 @@ namespace Melderex.Client.Extensions
 {
 	/// <summary>
 	/// Prints one page per element by moving, rotating and scaling its live on-screen visual, then
-	/// resetting each element's RenderTransform when printing ends.
+	/// putting back each printed element's own RenderTransform when printing ends.
 	/// </summary>
 	public static class PrintExtension
 	{
@@ -70,6 +70,8 @@ namespace Melderex.Client.Extensions
 			// Shared by every PrintPage call; each call prints the element at this index and then
 			// advances it.
 			int currentItemIndex = 0;
+			// Each printed element's own transform, put back when printing ends.
+			Dictionary<FrameworkElement, Transform> originalTransforms = new Dictionary<FrameworkElement, Transform>();
 			printDoc.PrintPage += delegate(object o, PrintPageEventArgs e)
 			{
 				if(!typeof(FrameworkElement).IsAssignableFrom(elements[currentItemIndex].GetType()))
@@ -265,7 +267,11 @@ namespace Melderex.Client.Extensions
 				}
 				
 				// The page visual is the on-screen element, so these transforms show on screen
-				// until EndPrint replaces them.
+				// until EndPrint puts back the element's own.
+				if(!originalTransforms.ContainsKey(element))
+				{
+					originalTransforms.Add(element, element.RenderTransform);
+				}
 				e.PageVisual = element;
 				e.PageVisual.RenderTransform = groupTransform;
 				currentItemIndex++;
@@ -278,14 +284,11 @@ namespace Melderex.Client.Extensions
 				foreach(T item in elements)
 				{
 					FrameworkElement element = item as FrameworkElement;
-					// create new transforms and apply them, resetting the main element's on-screen rendering
-					TransformGroup group = new TransformGroup();
-					// Identity transforms replace the print transforms so the element renders
-					// normally again on screen.
-					group.Children.Add(new ScaleTransform() { ScaleX = 1.0, ScaleY = 1.0 });
-					group.Children.Add(new RotateTransform() { Angle = 0 });
-					group.Children.Add(new TranslateTransform() { X = 0, Y = 0 });
-					element.RenderTransform = group;
+					// the element's own transform replaces the print transforms, restoring its on-screen rendering
+					if(originalTransforms.ContainsKey(element))
+					{
+						element.RenderTransform = originalTransforms[element];
+					}
 				}
 				if(onPrintEnd != null)
 				{

@@ -55,9 +55,9 @@ namespace Melderex.Client.ViewModel
 
                 if (!IsActive) return;
 
-                var viewName = GetType().Name;
-                var viewbase = viewName.Remove(viewName.LastIndexOf("ViewModel"));
-                UnityContainer.Resolve<IEventAggregator>().GetEvent<ViewActivatedEvent>().Publish(viewbase);
+                var viewModelName = GetType().Name;
+                var viewName = viewModelName.Remove(viewModelName.LastIndexOf("ViewModel"));
+                UnityContainer.Resolve<IEventAggregator>().GetEvent<ViewActivatedEvent>().Publish(viewName);
             }
         }
 
@@ -93,9 +93,9 @@ namespace Melderex.Client.ViewModel
 
         public virtual void ShowView(string viewName, string moduleName, string regionName)
         {
-            Security.Security.HasPermission(User.Roles, viewName, io =>
+            Security.Security.HasPermission(User.Roles, viewName, allowed =>
             {
-                if (!io)
+                if (!allowed)
                 {
                     ShowMessage(Enums.MessageType.PageAccessPermissionDenied);
                     return;
@@ -128,18 +128,18 @@ namespace Melderex.Client.ViewModel
                           {
                               entity,
                               list = new List<ValidationResult>()
-                          } into f
-                          where !Validator.TryValidateObject(f.entity, new ValidationContext(f.entity, null, null), f.list, true)
-                          from l in f.list
-                          select l).ToList();
+                          } into validation
+                          where !Validator.TryValidateObject(validation.entity, new ValidationContext(validation.entity, null, null), validation.list, true)
+                          from result in validation.list
+                          select result).ToList();
 
             //if no errors, great! move on
             if (errors.Count == 0) { return true; }
 
             var sb = new StringBuilder();
-            foreach (var position in errors)
+            foreach (var error in errors)
             {
-                sb.AppendLine("\t•" + position.ErrorMessage);
+                sb.AppendLine("\t•" + error.ErrorMessage);
             }
 
             UnityContainer.Resolve<IEventAggregator>().GetEvent<ValidationFailedEvent>().Publish(sb.ToString());

@@ -181,8 +181,7 @@ namespace Melderex
 		/// <returns></returns>
 		private static string GetClassName(StackFrame frame)
 		{
-			var mBase = frame.GetMethod();
-			var cType = mBase.DeclaringType;
+			var cType = frame.GetMethod().DeclaringType;
 			// Dynamic methods and some runtime frames have no declaring type.
 			if (cType == null) return "Unknown";
 

@@ -15,7 +15,7 @@ namespace Melderex.Client.View
 		#endregion Properties
 
 		/// <summary>
-		/// To resolve this <see cref="PageView"/> through <see cref="Microsoft.Practices.Unity.IUnityContainer"/> add resolution code in you module class.
+		/// To resolve this <see cref="PageView"/> through <see cref="Unity.IUnityContainer"/> add resolution code in you module class.
 		/// </summary>
 		public PageView() { }
 
